@@ -72,7 +72,7 @@ namespace ALNOFEN.Kinect.SkeletonTracker
             // This trim keeps the count at or below HistoricNodesLength after every insert.
             if (_positionHistory.Count > HistoricNodesLength)
             {
-                _positionHistory.Remove(_positionHistory.Last());
+                _positionHistory.RemoveAt(_positionHistory.Count - 1);
             }
         }
 
