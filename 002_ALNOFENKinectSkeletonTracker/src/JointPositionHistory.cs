@@ -11,7 +11,6 @@ using ALNOFEN.Kinect.SkeletonTracker.Utils;
 using Microsoft.Research.Kinect.Nui;
 using Vector = Microsoft.Research.Kinect.Nui.Vector;
 using System.IO;
-using System.Linq;
 
 namespace ALNOFEN.Kinect.SkeletonTracker
 {   
