@@ -110,10 +110,10 @@ namespace ALNOFEN.Kinect.SkeletonTracker
             // A missing file yields null rather than an exception.
             if (File.Exists(gesturePath))
             {
-                using (StreamReader raeder = new StreamReader(gesturePath))
+                using (StreamReader reader = new StreamReader(gesturePath))
                 {
 
-                    hist = JointPositionHistory.LoadPositionHistory(raeder);
+                    hist = JointPositionHistory.LoadPositionHistory(reader);
                 } 
             }
             return hist;
@@ -272,24 +272,24 @@ namespace ALNOFEN.Kinect.SkeletonTracker
                     Vector a = b.ScaleToScreen(screenWidth, screenHeight);
                     
                     string tempElementName = GetPointElementName(GestureName, pointNum);
-                    Ellipse tempLine = new Ellipse();
-                    tempLine.Name = tempElementName;
-                    tempLine.Stroke = System.Windows.Media.Brushes.Blue;
-                    tempLine.SetValue(Canvas.LeftProperty, (double)a.X);
-                    tempLine.SetValue(Canvas.TopProperty, (double)a.Y);
-                    tempLine.StrokeThickness = 2;
-                    tempLine.Width = 2;
-                    tempLine.Height = 2;
+                    Ellipse tempPoint = new Ellipse();
+                    tempPoint.Name = tempElementName;
+                    tempPoint.Stroke = System.Windows.Media.Brushes.Blue;
+                    tempPoint.SetValue(Canvas.LeftProperty, (double)a.X);
+                    tempPoint.SetValue(Canvas.TopProperty, (double)a.Y);
+                    tempPoint.StrokeThickness = 2;
+                    tempPoint.Width = 2;
+                    tempPoint.Height = 2;
                     // Only the node whose index equals highlightNodeNum is drawn larger and in
                     // crimson. An index outside the history highlights nothing.
                     if (pointNum == highlightNodeNum)
                     {
-                        tempLine.StrokeThickness = 4;
-                        tempLine.Width = 4;
-                        tempLine.Height = 4;
-                        tempLine.Stroke = System.Windows.Media.Brushes.Crimson;
+                        tempPoint.StrokeThickness = 4;
+                        tempPoint.Width = 4;
+                        tempPoint.Height = 4;
+                        tempPoint.Stroke = System.Windows.Media.Brushes.Crimson;
                     }
-                    parentCanvas.Children.Add(tempLine);
+                    parentCanvas.Children.Add(tempPoint);
                     pointNum++;
                 }
             }
