@@ -141,8 +141,6 @@ namespace ALNOFEN.Kinect.SkeletonTracker
                 return false;
             }
 
-            Vector thisNeckVector = neckVector;
-
             Vector gestureNeckVector = gesture.NeckVector;
 
             // The gesture's length drives the loop. If the live history is shorter, it fails
@@ -157,7 +155,7 @@ namespace ALNOFEN.Kinect.SkeletonTracker
                 Vector b = gesture._positionHistory[i];
 
                 // Compare each position relative to its own neck position.
-                float deltaX = a.X - thisNeckVector.X - (b.X - gestureNeckVector.X);
+                float deltaX = a.X - neckVector.X - (b.X - gestureNeckVector.X);
                 if (deltaX < 0)
                     deltaX = -deltaX;
                 // Each axis is checked on its own, so the allowed region is a cube of half-width
@@ -165,13 +163,13 @@ namespace ALNOFEN.Kinect.SkeletonTracker
                 if (deltaX > tolerance)
                     return false;
 
-                float deltaY = a.Y - thisNeckVector.Y - (b.Y - gestureNeckVector.Y);
+                float deltaY = a.Y - neckVector.Y - (b.Y - gestureNeckVector.Y);
                 if (deltaY < 0)
                     deltaY = -deltaY;
                 if (deltaY > tolerance)
                     return false;
 
-                float deltaZ = a.Z - thisNeckVector.Z - (b.Z - gestureNeckVector.Z);
+                float deltaZ = a.Z - neckVector.Z - (b.Z - gestureNeckVector.Z);
                 if (deltaZ < 0)
                     deltaZ = -deltaZ;
                 if (deltaZ > tolerance)
